@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Window_Aprise : WindowBase
+{
+    public Text m_ContentText;
+    public Text m_ApriseText;
+    public Text m_CancelText;
+
+    public RectTransform m_MaskTrans;
+    
+    public override void Init(WindowName Name)
+	{
+		base.Init(Name);
+
+	    // The mask is stretched to the full screen size taken from UIRoot.
+	    m_MaskTrans.sizeDelta = UIRoot.Instance.m_FullScreenSize;
+        
+		m_ApriseText.SetText(TextID.BtnAppraise);
+		m_CancelText.SetText(TextID.BtnCancel);
+
+		m_ContentText.text = LanguageManager.Instance.GetText("2049");
+
+        UIRoot.Instance.HideBlack(true, null);
+	}
+
+	/// <summary>
+	/// Every exit from this window, including rating, closes Window_Chat and returns to the start
+	/// screen.
+	/// </summary>
+	public override void Close()
+	{
+		base.Close();
+
+		WindowManager.Instance.CloseWindow(WindowName.Window_Chat);
+        
+        GameManager.Instance.BackToStart();
+	}
+
+	public void Btn_Aprise()
+	{
+        Application.OpenURL(AppConst.LikeUrl);
+        Close();
+	}
+}
