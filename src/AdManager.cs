@@ -172,6 +172,20 @@ public class AdManager : MonoBehaviour
 
     public void ShowRectBanner ()
     {
+        Debug.Log("ShowRectBanner");
+        if (GameDataManager.IsBuyAd) return;
+
+        m_ShowingRectBanner = true;
+        UIRoot.Instance.rectBanner
+            .gameObject.SetActive(true);
+        if (m_MobRectLoaded)
+        {
+            m_MobRectBanner.Show();
+        }
+        else
+        {
+            UIRoot.Instance.rectBanner.ShowBanner();
+        }
     }
 
     public void HideRectBanner ()
@@ -187,6 +201,20 @@ public class AdManager : MonoBehaviour
 
     public void ShowBanner ()
     {
+        Debug.Log("ShowBanner");
+        if (GameDataManager.IsBuyAd) return;
+
+        m_ShowingBanner = true;
+        UIRoot.Instance.bottomBanner
+           .gameObject.SetActive(true);
+        if (m_MobBannerLoaded)
+        {
+            m_MobBanner.Show();
+        }
+        else
+        {
+            UIRoot.Instance.bottomBanner.ShowBanner();
+        }
     }
 
     public void HideBanner ()

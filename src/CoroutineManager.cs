@@ -76,7 +76,8 @@ public class CoroutineManager : MonoBehaviour
 
     IEnumerator Delay (int Frame, System.Action Action)
     {
-        yield return Frame;
+        for (int i = 0; i < Frame; i++)
+            yield return null;
         Action();
     }
 

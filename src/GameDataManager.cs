@@ -23,7 +23,7 @@ public static class GameDataManager
     /// <returns></returns>
     public static bool GetOpreationData(string Key)
     {
-        return false;
+        return PlayerPrefs.GetInt("Operation" + Key, 0) == 1;
     }
     /// <summary>
     /// 每个场景是否操作
@@ -31,6 +31,7 @@ public static class GameDataManager
     /// <param name="Key"></param>
     public static void SaveOperationData(string Key)
     {
+        PlayerPrefs.SetInt("Operation" + Key, 1);
     }
     /// <summary>
     /// 最后一次进入的关卡

@@ -1,0 +1,6 @@
+/// <summary>
+/// An operation that loads an asset.
+/// </summary>
+public abstract class LoadAssetOperationBase : LoadOperationBase
+{
+}

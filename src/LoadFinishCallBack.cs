@@ -1,0 +1,4 @@
+/// <summary>
+/// Gets the asset once it has loaded.
+/// </summary>
+public delegate void LoadFinishCallBack(UnityEngine.Object Asset);
