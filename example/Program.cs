@@ -35,17 +35,25 @@ static void Tap(string[] words)
     GameObject target = words.Length < 2 ? null : GameObject.Find(words[0]);
     foreach (MonoBehaviour component in target == null ? new MonoBehaviour[0] : target.GetComponents<MonoBehaviour>())
     {
-        MethodInfo method = component.GetType().GetMethod(words[1], BindingFlags.Public | BindingFlags.Instance);
-        if (method != null && method.GetParameters().Length == words.Length - 2)
+        MethodInfo method = Array.Find(component.GetType().GetMethods(), m => m.Name == words[1] && m.GetParameters().Length == words.Length - 2);
+        if (method != null)
         {
-            ParameterInfo[] parameters = method.GetParameters();
-            object[] args = new object[parameters.Length];
-            for (int i = 0; i < args.Length; i++)
+            try
             {
-                Type type = parameters[i].ParameterType;
-                args[i] = type.IsEnum ? Enum.Parse(type, words[i + 2]) : Convert.ChangeType(words[i + 2], type);
+                ParameterInfo[] parameters = method.GetParameters();
+                object[] args = new object[parameters.Length];
+                for (int i = 0; i < args.Length; i++)
+                {
+                    Type type = parameters[i].ParameterType;
+                    args[i] = type.IsEnum ? Enum.Parse(type, words[i + 2]) : Convert.ChangeType(words[i + 2], type);
+                }
+                method.Invoke(component, args);
             }
-            method.Invoke(component, args);
+            catch (Exception e)
+            {
+                // As Unity does, the error is logged and the game goes on.
+                Console.Error.WriteLine(e is TargetInvocationException ? e.InnerException : e);
+            }
             return;
         }
     }

@@ -77,7 +77,7 @@ public class AdTests : GameTest
             Play.Window<Window_CW>(WindowName.Window_CW).Btn_Confirm();
             Play.Frames(1);
             Assert.Contains("[Vungle] " + AppConst.VungleAdIds[1] + " plays", Play.Since(mark));
-            Assert.True(Play.Window<Window_Tips>(WindowName.Window_Tips).gameObject.activeSelf);
+            Assert.True(Play.Shown(WindowName.Window_Tips));
 
             NoAds(false, true, true);
             Play.StartMission(MissionName.Mission9);

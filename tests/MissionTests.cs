@@ -12,7 +12,7 @@ public class MissionTests : GameTest
         int mark = Play.Mark();
         Play.Window<Window_Start>(WindowName.Window_Start).Btn_Start();
         Assert.Equal(MissionName.Mission1, MissionManager.Instance.m_MissionNow.m_MissionName);
-        Assert.True(Play.Window<Window_Common>(WindowName.Window_Common).gameObject.activeSelf);
+        Assert.True(Play.Shown(WindowName.Window_Common));
         Assert.DoesNotContain("ShowAd", Play.Since(mark));
 
         GameManager.Instance.GoNext();
@@ -28,7 +28,7 @@ public class MissionTests : GameTest
 
         GameManager.Instance.BackToStart();
         Assert.Null(MissionManager.Instance.m_MissionNow);
-        Assert.False(Play.Window<Window_Common>(WindowName.Window_Common).gameObject.activeSelf);
+        Assert.False(Play.Shown(WindowName.Window_Common));
         Play.Window<Window_Start>(WindowName.Window_Start).Btn_Start();
         Assert.Equal(MissionName.Mission2, MissionManager.Instance.m_MissionNow.m_MissionName);
         Play.Frames(2);
@@ -158,7 +158,7 @@ public class MissionTests : GameTest
         Assert.Equal(MissionName.Mission20, MissionManager.Instance.m_MissionNow.m_MissionName);
         backUI.Btn_Home();
         Assert.Null(MissionManager.Instance.m_MissionNow);
-        Assert.True(Play.Window<Window_Start>(WindowName.Window_Start).gameObject.activeSelf);
+        Assert.True(Play.Shown(WindowName.Window_Start));
         Assert.False(backUI.gameObject.activeSelf);
     }
 }

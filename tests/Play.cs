@@ -95,6 +95,12 @@ public static class Play
     {
         return WindowManager.Instance.GetWindow<T>(name);
     }
+
+    public static bool Shown(WindowName name)
+    {
+        WindowBase window = Window<WindowBase>(name);
+        return window != null && window.gameObject.activeSelf;
+    }
 }
 
 /// <summary>Every test runs on the started game.</summary>

@@ -63,9 +63,9 @@ public class StoreTests : GameTest
             Store.Silent = true;
             OpenAdRemove().Btn_BuyAd();
             Play.Frames(60 * 30 - 10);
-            Window_CW confirm = Play.Window<Window_CW>(WindowName.Window_CW);
-            Assert.False(confirm.gameObject.activeSelf);
+            Assert.False(Play.Shown(WindowName.Window_CW));
             Play.Frames(20);
+            Window_CW confirm = Play.Window<Window_CW>(WindowName.Window_CW);
             Assert.True(confirm.gameObject.activeSelf);
             Assert.Equal(Play.Text(TextID.ConnectionFailed), confirm.m_ContentText.text);
             confirm.Btn_Confirm();
@@ -89,13 +89,7 @@ public class StoreTests : GameTest
         Assert.Contains("OpenURL: " + AppConst.LikeUrl, Play.Since(mark));
         Assert.False(aprise.gameObject.activeSelf);
         Assert.Null(MissionManager.Instance.m_MissionNow);
-        Assert.True(Play.Window<Window_Start>(WindowName.Window_Start).gameObject.activeSelf);
-    }
-
-    private static bool PauseShown()
-    {
-        Window_Pause pause = Play.Window<Window_Pause>(WindowName.Window_Pause);
-        return pause != null && pause.gameObject.activeSelf;
+        Assert.True(Play.Shown(WindowName.Window_Start));
     }
 
     [Fact]
@@ -103,10 +97,10 @@ public class StoreTests : GameTest
     {
         IAPManager.Instance.m_IsPurchasing = false;
         Host.Pause(true);
-        Assert.True(PauseShown());
+        Assert.True(Play.Shown(WindowName.Window_Pause));
         Assert.Equal(0f, Time.timeScale);
         Play.Window<Window_Pause>(WindowName.Window_Pause).Btn_Close();
-        Assert.False(PauseShown());
+        Assert.False(Play.Shown(WindowName.Window_Pause));
         Assert.Equal(1f, Time.timeScale);
     }
 
@@ -116,19 +110,19 @@ public class StoreTests : GameTest
         IAPManager.Instance.m_IsPurchasing = false;
         WindowManager.Instance.CloseWindow(WindowName.Window_Pause);
         Host.Pause(false);
-        Assert.False(PauseShown());
+        Assert.False(Play.Shown(WindowName.Window_Pause));
         IAPManager.Instance.m_IsPurchasing = true;
         Host.Pause(true);
         IAPManager.Instance.m_IsPurchasing = false;
-        Assert.False(PauseShown());
+        Assert.False(Play.Shown(WindowName.Window_Pause));
         AdManager.Instance.m_PlayingAd = true;
         Host.Pause(true);
         AdManager.Instance.m_PlayingAd = false;
-        Assert.False(PauseShown());
+        Assert.False(Play.Shown(WindowName.Window_Pause));
         Play.StartMission(MissionName.Mission13);
         Play.Result(false);
         Host.Pause(true);
-        Assert.False(PauseShown());
+        Assert.False(Play.Shown(WindowName.Window_Pause));
         Play.BackToStart();
 
         Host.Pause(true);
