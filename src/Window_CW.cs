@@ -56,15 +56,15 @@ public class Window_CW : WindowBase
         SoundManager.Instance.PlayEffect(SoundName.button);
         Action<Action> confirmAction = m_ConfirmAction;
         Action closeCallBack = m_CloseCallBack;
-        if (confirmAction != null)
+        if (confirmAction == null)
         {
-            m_CloseCallBack = null;
+            Close();
+            return;
         }
+        // The hint window takes the close callback on.
+        m_CloseCallBack = null;
         Close();
-        if (confirmAction != null)
-        {
-            confirmAction(closeCallBack);
-        }
+        confirmAction(closeCallBack);
     }
 
     /// <summary>
