@@ -353,11 +353,6 @@ namespace UnityEngine
         {
             return new Vector2(v.x / d, v.y / d);
         }
-
-        public override string ToString()
-        {
-            return "(" + x + ", " + y + ")";
-        }
     }
 
     public struct Vector3

@@ -26,15 +26,13 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = storeSpecificId = id;
-            this.type = type;
         }
 
         public string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public class ProductMetadata
@@ -126,7 +124,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            m_Products.Add(new ProductDefinition(id, type));
+            m_Products.Add(new ProductDefinition(id));
             return this;
         }
     }
