@@ -45,7 +45,8 @@ public class AssetBundleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Gives the folder and manifest name for the running platform; any other platform gets null.
+    /// Gives the folder and manifest name for the running platform; any other platform, such as the
+    /// editor, gets "Android" in an Android build and null in any other.
     /// </summary>
     public static string GetPlatformName()
     {
@@ -62,7 +63,11 @@ public class AssetBundleManager : MonoBehaviour
             case RuntimePlatform.OSXPlayer:
                 return "OSX";
         }
+#if UNITY_ANDROID
+        return "Android";
+#else
         return null;
+#endif
     }
 
     public bool GetLoadedAssetBundle(AssetBundleNames AssetBundleName, out LoadedAssetBundle LoadedAssetBundle)
@@ -83,7 +88,7 @@ public class AssetBundleManager : MonoBehaviour
         m_LoadingAssetPath = Path.Combine(m_LoadingAssetPath, GetPlatformName())+ "/";
         // The manifest bundle has the same name as the platform folder.
         AssetBundle bundle = AssetBundle.LoadFromFile(m_LoadingAssetPath + GetPlatformName());
-        m_AssetBundleManifest = bundle.mainAsset as AssetBundleManifest;
+        m_AssetBundleManifest = bundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
     }
 
     /// <summary>

@@ -33,6 +33,7 @@ public class LanguageManager
     {
         TextAsset asset = AssetBundleManager.Instance.LoadAsset<TextAsset>(AssetBundleNames.gamedatas, "LanguageText");
         GameDatas gameDatas = JsonUtility.FromJson<GameDatas>(asset.text);
+        m_TextDic.Clear();
         for (int i = 0; i < gameDatas.Infos.Length; i++)
         {
             m_TextDic.Add(gameDatas.Infos[i].Texts[0], gameDatas.Infos[i].Texts[m_LanguageNow]);

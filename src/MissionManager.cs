@@ -68,6 +68,7 @@ public class MissionManager:MonoBehaviour
         m_BagPopDic.Clear();
         m_MissionDic.Clear();
         m_PopDic.Clear();
+        m_OpenedPops.Clear();
     }
 
 
@@ -121,6 +122,7 @@ public class MissionManager:MonoBehaviour
         }
         m_BagPopDic.Clear();
         m_PopDic.Clear();
+        m_OpenedPops.Clear();
         m_MissionNow = null;
     }
     /// <summary>

@@ -29,7 +29,7 @@ public class Window_BackUI : WindowBase
     {
         base.Init(Name);
         // These tweens are not auto-killed, so Open can replay them with DORestart on each
-        // failure; a killed tween could not be restarted.
+        // result; a killed tween could not be restarted.
         m_FailedTextTrans.DOAnchorPosY(-80, 0.5f).SetEase(Ease.OutBounce).SetAutoKill(false);
         m_SuccessTextTrans.DOAnchorPosY(-80, 0.5f).SetEase(Ease.OutBounce).SetAutoKill(false);
 
@@ -90,6 +90,7 @@ public class Window_BackUI : WindowBase
             {
                 
                 m_SuccessGo.SetActive(true);
+                m_SuccessTextTrans.DORestart();
                 SoundManager.Instance.PlaySuccess();
                 // On Mission20 the next button takes the second sprite, and Btn_Next opens the
                 // rating link instead of advancing.
@@ -126,6 +127,10 @@ public class Window_BackUI : WindowBase
         m_FailedGo.SetActive(false);
         AdManager.Instance.HideRectBanner();
         AdManager.Instance.HideBanner();
+        if (m_PreShowBanner)
+        {
+            AdManager.Instance.ShowBanner();
+        }
     }
 
     public void Btn_Home()

@@ -35,12 +35,6 @@ namespace UnityEngine
             return new AssetBundleCreateRequest(LoadFromFile(path));
         }
 
-        /// <summary>The bundle's first asset.</summary>
-        public Object mainAsset
-        {
-            get { return Load(Path.GetFileNameWithoutExtension(Directory.GetFiles(m_Folder)[0])); }
-        }
-
         public T LoadAsset<T>(string name) where T : Object
         {
             return Load(name) as T;

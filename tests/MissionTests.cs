@@ -98,9 +98,16 @@ public class MissionTests : GameTest
         missions.DestroyBagPop("NotePop");
         Assert.True(bagPop == null);
 
+        missions.OpenPop(dark);
+        GameManager.Instance.GoTo(MissionName.Mission3);
+        PopBase next = Pop("NextPop", false);
+        missions.OpenPop(next);
+        missions.ClosePop();
+        Assert.False(UIRoot.Instance.m_PopPanel.gameObject.activeSelf);
+
         MissionBase mission = missions.m_MissionNow;
         missions.ClearAll();
-        Assert.True(dark == null);
+        Assert.True(next == null);
         Assert.True(mission == null);
     }
 

@@ -86,6 +86,10 @@ public class StartTests : GameTest
             LanguageManager other = new LanguageManager();
             other.Init();
             Assert.Equal("Hint", other.GetText("2001"));
+
+            GameDataManager.Language = 3;
+            other.Init();
+            Assert.Equal("Hinweis", other.GetText("2001"));
         }
         finally
         {
