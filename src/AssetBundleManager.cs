@@ -22,7 +22,7 @@ public class AssetBundleManager : MonoBehaviour
         }
     }
 
-    public const string AssetBundlesFodlerName = "AssetBundles";
+    public const string AssetBundlesFolderName = "AssetBundles";
 
     private string m_LoadingAssetPath;
 
@@ -36,7 +36,7 @@ public class AssetBundleManager : MonoBehaviour
     /// True while any asynchronous bundle load is still pending; Update clears each entry once its
     /// request is done.
     /// </summary>
-    public bool IsLoadAseetBundle
+    public bool IsLoadAssetBundle
     {
         get
         {
@@ -82,7 +82,7 @@ public class AssetBundleManager : MonoBehaviour
 
     public void Init()
     {
-        m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFodlerName);
+        m_LoadingAssetPath = Path.Combine(Application.streamingAssetsPath, AssetBundlesFolderName);
         // The trailing slash lets bundle names be appended straight onto the path, e.g.
         // ".../AssetBundles/Android/" + "Android".
         m_LoadingAssetPath = Path.Combine(m_LoadingAssetPath, GetPlatformName())+ "/";

@@ -11,7 +11,7 @@ public class BottomBanner : MonoBehaviour
         // Next's upper bound is exclusive, so the index stays inside m_BannerSprite.
         int resultIndex = new System.Random().Next(0, m_BannerSprite.Length);
         m_BannerImage.raycastTarget = true;
-        m_BannerImage.Visiable();
+        m_BannerImage.Visible();
         m_BannerImage.sprite = m_BannerSprite[resultIndex];
         // Stored so a later click opens the store page that matches the sprite shown.
         bannerIndex = resultIndex;
@@ -20,7 +20,7 @@ public class BottomBanner : MonoBehaviour
     public void HiddenBanner ()
     {
         m_BannerImage.raycastTarget = false;
-        m_BannerImage.InVisiable();
+        m_BannerImage.Invisible();
     }
     public void Btn_AdClick ()
     {

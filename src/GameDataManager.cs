@@ -21,7 +21,7 @@ public static class GameDataManager
     /// </summary>
     /// <param name="Key"></param>
     /// <returns></returns>
-    public static bool GetOpreationData(string Key)
+    public static bool GetOperationData(string Key)
     {
         return PlayerPrefs.GetInt("Operation" + Key, 0) == 1;
     }

@@ -61,7 +61,7 @@ public class IAPManager : IStoreListener
     /// </summary>
     /// <param name="ProductId"></param>
     /// <returns></returns>
-    public string GetProdectPrice(string ProductId)
+    public string GetProductPrice(string ProductId)
     {
         if (!m_Inited)
         {

@@ -11,12 +11,12 @@ public static class UIExtension
         Text.text = LanguageManager.Instance.GetText(((int)Id).ToString());
     }
 
-    public static void Visiable(this Image Image)
+    public static void Visible(this Image Image)
     {
         SetAlpha(Image, 1);
     }
 
-    public static void InVisiable(this Image Image)
+    public static void Invisible(this Image Image)
     {
         SetAlpha(Image, 0);
     }

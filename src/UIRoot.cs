@@ -55,7 +55,7 @@ public class UIRoot : MonoBehaviour
     public void ShowBlack(bool Immediately, Action CallBack)
     {
         m_BlackImage.gameObject.SetActive(true);
-        m_BlackImage.InVisiable();
+        m_BlackImage.Invisible();
         Fade(1, Immediately, CallBack);
     }
 

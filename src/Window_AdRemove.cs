@@ -32,8 +32,8 @@ public class Window_AdRemove : WindowBase
 
     public void RefreshMoney()
     {
-        Debug.Log("pice = "+IAPManager.Instance.GetProdectPrice(ProductName.r21_removead.ToString()));
-        m_TipPriceText.text = IAPManager.Instance.GetProdectPrice(ProductName.r21_removead.ToString());
+        Debug.Log("pice = "+IAPManager.Instance.GetProductPrice(ProductName.r21_removead.ToString()));
+        m_TipPriceText.text = IAPManager.Instance.GetProductPrice(ProductName.r21_removead.ToString());
     }
 
     public void Btn_BuyAd()

@@ -114,11 +114,11 @@ public class StartTests : GameTest
     [Fact]
     public void EachSceneKeepsWhetherItWasOperated()
     {
-        Assert.False(GameDataManager.GetOpreationData("Hall"));
+        Assert.False(GameDataManager.GetOperationData("Hall"));
         GameDataManager.SaveOperationData("Hall");
-        Assert.True(GameDataManager.GetOpreationData("Hall"));
-        Assert.False(GameDataManager.GetOpreationData("Attic"));
-        Assert.False(GameDataManager.GetOpreationData(MissionName.Mission1.ToString()));
+        Assert.True(GameDataManager.GetOperationData("Hall"));
+        Assert.False(GameDataManager.GetOperationData("Attic"));
+        Assert.False(GameDataManager.GetOperationData(MissionName.Mission1.ToString()));
     }
 
     [Fact]
