@@ -155,7 +155,7 @@ public class AdManager : MonoBehaviour
         float dp = Screen.dpi / 160f;
 
         m_MobRectSize = new AdSize((int)(620 * UIRoot.Instance.m_Canvas.scaleFactor/dp), (int)(520 * UIRoot.Instance.m_Canvas.scaleFactor / dp));
-        m_MobBannerSize = new AdSize((int)(Screen.width), (int)(100 * UIRoot.Instance.m_Canvas.scaleFactor / dp));
+        m_MobBannerSize = new AdSize(Screen.width, (int)(100 * UIRoot.Instance.m_Canvas.scaleFactor / dp));
         Debug.Log("m_MobRectSize " + m_MobRectSize.Width + "m_MobRectSize.height" + m_MobRectSize.Height
             + "m_MobBannerSize width" + m_MobBannerSize.Width
             + "m_MobBannerSizeheight"+ m_MobBannerSize.Height + "UIRoot.Instance.m_Canvas.scaleFactor" + UIRoot.Instance.m_Canvas.scaleFactor);
