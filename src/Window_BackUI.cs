@@ -56,17 +56,17 @@ public class Window_BackUI : WindowBase
         // in 0.2 s, looping forever.
         for (int i = 0; i < m_hairImage.Length; i++)
         {
-            var lefthair = m_hairImage[i];
+            var hair = m_hairImage[i];
             Sequence hairSeq = DOTween.Sequence();
             if (i < 2)
             {
-                hairSeq.Append(lefthair.transform.DOLocalRotate(new Vector3(0, 0, -10), 0.2f));
+                hairSeq.Append(hair.transform.DOLocalRotate(new Vector3(0, 0, -10), 0.2f));
             }
             else
             {
-                hairSeq.Append(lefthair.transform.DOLocalRotate(new Vector3(0, 0, 10), 0.2f));
+                hairSeq.Append(hair.transform.DOLocalRotate(new Vector3(0, 0, 10), 0.2f));
             }
-            hairSeq.Append(lefthair.transform.DOLocalRotate(new Vector3(0,0,0), 0.2f));
+            hairSeq.Append(hair.transform.DOLocalRotate(new Vector3(0,0,0), 0.2f));
             hairSeq.SetLoops(-1);
         }
     }
