@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>The start and the services the jobs rest on: bundles, texts, data, files, coroutines, requests.</summary>
+/// <summary>The start and the services the game rests on: bundles, texts, data, files, coroutines, requests.</summary>
 public class StartTests : GameTest
 {
     [Fact]
